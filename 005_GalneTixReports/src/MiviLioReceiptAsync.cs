@@ -1,0 +1,30 @@
+using System.Data.Common;
+using GalneTix.Entities;
+using GalneTix.Entities.Constants;
+using GalneTix.Entities.Collections;
+
+
+namespace GalneTix.Reports
+{
+    /// <summary>
+    /// Receipt shown during payment processing. It sets no eReportOptions, so that field keeps the
+    /// enum default.
+    /// </summary>
+    public class MiviLioReceiptAsync : ReportAsyncBase
+    {
+        public MiviLioReceiptAsync()
+        {
+            sTitle = "Receipt";
+            sKey = "RECEIPT";
+            sDescription = "Receipt";
+            eReportType = ReportType.ProcessPayment;
+            oDisplayReport = typeof(rptReceipt);
+        }
+
+        protected override void ActionToRun()
+        {
+            // Of the shown reports, only this one passes gCompanyID to its query.
+            oDataReturn = oReportEngine.ReceiptGet(gCompanyID, bIsDemoMode);
+        }
+    }
+}
