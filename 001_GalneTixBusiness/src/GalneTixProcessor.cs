@@ -102,13 +102,13 @@ namespace GalneTix.Business
             if (flgSuccess)
             {
                 oItem = new History();
-                oItem.eHistoryType = Constants.HistoryType.AttendeeGroup;
+                oItem.eHistoryType = Constants.HistoryType.Group;
                 // The group ID is stored in gCompanyID. AttendeeGroupHistoryGet passes the group
                 // ID to HistoryItemsGet, so history entries and groups share one key.
                 oItem.gCompanyID = gAttendeeGroupID;
                 oItem.sDescription = "Attendee group and all items for " + oGroup.sName +  " was deleted";
                 oItem.dtCreated = DateTime.Now;
-                oItem.eActionType = Constants.HistoryAction.Deleted;                
+                oItem.eActionType = Constants.HistoryAction.delete;                
                 oItems.Add(oItem);
                 // History is written only when the delete succeeds, and it goes through the same
                 // open connection before Disconnect.
@@ -426,9 +426,9 @@ namespace GalneTix.Business
             Hashtable groups = null;
             List<Group> aGroups;
             moDbEngine.Connect(msConnectionString);            
-            // Both date bounds are passed as DateTime.MinValue with PaymentMethod.None. This call
+            // Both date bounds are passed as DateTime.MinValue with PaymentMethod.invalid. This call
             // does no trace logging, unlike the other methods.
-            aPayments = moDbEngine.PaymentsGet(DateTime.MinValue, DateTime.MinValue,Constants.PaymentMethod.None);
+            aPayments = moDbEngine.PaymentsGet(DateTime.MinValue, DateTime.MinValue,Constants.PaymentMethod.invalid);
             if (flgCompanyName)
             {
                 // The Hashtable maps group ID to name. Add throws if two groups share an ID.

@@ -395,7 +395,7 @@ namespace GalneTix.Data
                 oParms.Add(DBDataHelper.CreateParm("@ENDDATE", dEndDate));
             }
 
-            if (eMethod != Constants.PaymentMethod.None)
+            if (eMethod != Constants.PaymentMethod.invalid)
             {
                 sSQL.Append(" And PaymentType = @PAYMENTMETHOD ");
                 if (oParms == null)
@@ -573,7 +573,7 @@ namespace GalneTix.Data
             GuidKeyList clMPaymentKeyList = new GuidKeyList();
             String sText = string.Empty;
             DateTime dtTime = DateTime.MinValue;
-            Constants.PaymentMethod eMethod = Constants.PaymentMethod.None;
+            Constants.PaymentMethod eMethod = Constants.PaymentMethod.invalid;
             List<OleDbParameter> oParms;
 
             if (mflgDebug) DBDataHelper.LogStart(new StackFrame(), ref dtTime);
@@ -613,10 +613,10 @@ namespace GalneTix.Data
 
             DBDataHelper.CloseDR(moCommand, oDr);
 
-            if (sText.Contains(Constants.PaymentMethod.Cash.ToString().ToUpper()))
-                eMethod = Constants.PaymentMethod.Cash;
-            if (sText.Contains(Constants.PaymentMethod.Check.ToString().ToUpper()))
-                eMethod = Constants.PaymentMethod.Check;
+            if (sText.Contains(Constants.PaymentMethod.cash.ToString().ToUpper()))
+                eMethod = Constants.PaymentMethod.cash;
+            if (sText.Contains(Constants.PaymentMethod.check.ToString().ToUpper()))
+                eMethod = Constants.PaymentMethod.check;
             if (sText.Contains(Constants.PaymentMethod.CreditCard.ToString().ToUpper()))
                 eMethod = Constants.PaymentMethod.CreditCard;
             if (sText.Contains(Constants.PaymentMethod.DebitCard.ToString().ToUpper()))
@@ -628,7 +628,7 @@ namespace GalneTix.Data
             if (sText.Contains(Constants.PaymentMethod.Wire.ToString().ToUpper()))
                 eMethod = Constants.PaymentMethod.Wire;
 
-            if (eMethod != Constants.PaymentMethod.None)
+            if (eMethod != Constants.PaymentMethod.invalid)
             {
                 sSQL = new StringBuilder();
                 sSQL.Append(" SELECT PaymentID ");
@@ -3186,19 +3186,19 @@ namespace GalneTix.Data
             switch (sProduct)
             {
                 case "BASIC":
-                    oLicense.eLicenseProductType = Constants.ProductType.BASIC;
+                    oLicense.eLicenseProductType = Constants.ProductType.Basic;
                     break;
 
                 case "PRO":
-                    oLicense.eLicenseProductType = Constants.ProductType.PRO;
+                    oLicense.eLicenseProductType = Constants.ProductType.Professional;
                     break;
 
                 case "ENTERPRISE":
-                    oLicense.eLicenseProductType = Constants.ProductType.ENTERPRISE;
+                    oLicense.eLicenseProductType = Constants.ProductType.Enterprise;
                     break;
 
                 default:
-                    oLicense.eLicenseProductType = Constants.ProductType.UNKNOWN;
+                    oLicense.eLicenseProductType = Constants.ProductType.Invalid;
                     break;
             }
 

@@ -18,7 +18,13 @@ namespace GalneTix.Entities
             TicketLabel = 5,
             PaymentReport = 6,
             Receipt = 7,
-            AddressLabel = 8
+            AddressLabel = 8,
+            MultiGroup = 9,
+            MultiEvent = 10,
+            ListingRange = 11,
+            ProcessPayment = 12,
+            SingleEvent = 13,
+            NameBadge = 14
         }
         public enum ReportLimiter
         {
@@ -28,7 +34,11 @@ namespace GalneTix.Entities
             AlphaState = 3,
             AttendeeRate = 4,
             Event = 5,
-            Financial = 6
+            Financial = 6,
+            AttendeeCategoryDropdown = 7,
+            RunReportOnly = 8,
+            EventDropdown = 9,
+            AllSixLimiter = 10
         }
     
 
@@ -100,7 +110,12 @@ namespace GalneTix.Entities
             visa,
             amex,
             refund,
-            other
+            other,
+            CreditCard,
+            DebitCard,
+            Money_Order,
+            PO,
+            Wire
         }
         /// <summary>
         /// Inverse of GetPaymentMethodEnum. The texts in both switches must stay identical or a

@@ -1,6 +1,6 @@
 using System;
 using GalneTix.Entities;
-using GalneTix.Entities.Constants;
+using static GalneTix.Entities.Constants;
 
 namespace GalneTix.Reports
 {

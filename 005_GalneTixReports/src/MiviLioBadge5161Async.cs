@@ -1,4 +1,4 @@
-using GalneTix.Entities.Constants;
+using static GalneTix.Entities.Constants;
 
 namespace GalneTix.Reports
 {

@@ -1,5 +1,5 @@
 using GalneTix.Entities;
-using GalneTix.Entities.Constants;
+using static GalneTix.Entities.Constants;
 
 namespace GalneTix.Reports
 {

@@ -1,7 +1,6 @@
 using System.Data.Common;
 using GalneTix.Entities;
-using GalneTix.Entities.Constants;
-using GalneTix.Entities.Collections;
+using static GalneTix.Entities.Constants;
 
 
 namespace GalneTix.Reports

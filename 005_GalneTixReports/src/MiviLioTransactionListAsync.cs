@@ -1,8 +1,7 @@
 using System;
 using System.Data.Common;
 using GalneTix.Entities;
-using GalneTix.Entities.Constants;
-using GalneTix.Entities.Collections;
+using static GalneTix.Entities.Constants;
 
 
 namespace GalneTix.Reports
@@ -15,7 +14,7 @@ namespace GalneTix.Reports
         /// </summary>
         public DateTime dStartDate = DateTime.MinValue;
         public DateTime dEndDate = DateTime.MinValue;
-        public PaymentMethod ePaymentMethod = PaymentMethod.Cash;
+        public PaymentMethod ePaymentMethod = PaymentMethod.cash;
         public Boolean flgLimitDate = false;
         public Boolean flgLimitMethod = false;
         public Boolean flgLimitGroup = false;

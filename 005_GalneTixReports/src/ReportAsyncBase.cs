@@ -3,8 +3,7 @@ using System.Data;
 using System.Data.Common;
 using System.Threading;
 using GalneTix.Entities;
-using GalneTix.Entities.Constants;
-using GalneTix.Entities.Collections;
+using static GalneTix.Entities.Constants;
 
 
 namespace GalneTix.Reports
