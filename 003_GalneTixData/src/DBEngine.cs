@@ -2311,6 +2311,7 @@ namespace GalneTix.Data
 
             foreach (Person oTempPerson in clGroup.oPersonList)
             {
+                oTempItem = null;
                 if (oTempPerson.flgDelete)
                 {
                     if (oTempPerson.gPersonID != Guid.Empty)
@@ -2347,6 +2348,7 @@ namespace GalneTix.Data
 
             foreach (RegisteredEvents oTempRegEvent in clGroup.oEventList)
             {
+                oTempItem = null;
                 if (oTempRegEvent.flgDelete)
                 {
                     if (oTempRegEvent.oPerson.gPersonID != Guid.Empty)
@@ -2390,6 +2392,7 @@ namespace GalneTix.Data
 
             foreach (Payment oTempPayment in clGroup.oPaymentList)
             {
+                oTempItem = null;
                 if (oTempPayment.flgDelete)
                 {
                     oPayment = PaymentGet(oTempPayment.gPaymentID);
@@ -2825,7 +2828,7 @@ namespace GalneTix.Data
                 }
                 else if (oEvent.flgDelete)
                 {
-                    oTempItem = oEvent.HandleHistory(oOldConference.listCategories.CategoryGet(oEvent.gEventID), DateTime.Now);
+                    oTempItem = oEvent.HandleHistory(oOldConference.listEvents.EventGet(oEvent.gEventID), DateTime.Now);
                     oHistoryItems.Add(oTempItem);
                     EventDelete(oEvent.gEventID, gModUserID);
                 }
@@ -2904,6 +2907,7 @@ namespace GalneTix.Data
 
             foreach (History oHistory in oHistoryItems)
             {
+                if (oHistory == null) continue;
                 sSQL = new StringBuilder();
                 oParms = new List<OleDbParameter>();
 
@@ -3351,7 +3355,7 @@ namespace GalneTix.Data
             StringBuilder oSQL;
             OleDbDataReader oDr;
             DateTime dtTime = DateTime.MinValue;
-            WorkStationLock oLock = new WorkStationLock();
+            WorkStationLock oLock = null;
 
             if (mflgDebug) DBDataHelper.LogStart(new StackFrame(), ref dtTime);
 
@@ -3362,6 +3366,7 @@ namespace GalneTix.Data
             oDr = DBDataHelper.OpenDR(moCommand, moDB, oSQL, null);
             if (oDr.Read())
             {
+                oLock = new WorkStationLock();
                 oLock.sWorkstationName = oDr["LockWorkstation"].ToString();
                 oLock.dLockRelease = (DateTime)oDr["LockRelease"];
             }
