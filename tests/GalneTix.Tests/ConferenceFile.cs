@@ -15,7 +15,7 @@ namespace GalneTix.Tests
         /// </summary>
         public static string Create()
         {
-            string sDir = AppDomain.CurrentDomain.BaseDirectory;
+            string sDir = Path.GetDirectoryName(typeof(ConferenceFile).Assembly.Location);
             while (!File.Exists(Path.Combine(sDir, "GalneTix.sln")))
             {
                 sDir = Path.GetDirectoryName(sDir.TrimEnd(Path.DirectorySeparatorChar));

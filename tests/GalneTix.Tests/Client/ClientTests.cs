@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
@@ -117,6 +118,28 @@ namespace GalneTix.Tests
 
             Assert.False(UIUtils.CompactJetDatabase(sFile));
             Assert.Equal(lLength, new FileInfo(sFile).Length);
+        }
+
+        [Fact]
+        public void UpdateCheck_ComparesTheBuildWithThePublishedOne()
+        {
+            // Updates are published under the program's name and major_minor version.
+            string sRoot = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string sFolder = Path.Combine(sRoot, Assembly.GetEntryAssembly().GetName().Name, "v1_2");
+            string sUpdatePath = new Uri(sRoot).AbsoluteUri + "/";
+            string sUpdateVersion = string.Empty;
+            string sErrorText = string.Empty;
+            UIUtils oUtils = new UIUtils();
+
+            Directory.CreateDirectory(sFolder);
+            File.WriteAllText(Path.Combine(sFolder, "update.txt"), "LatestVersion:1.2.5.0");
+
+            Assert.True(oUtils.IsUpdateAvailable("1.2.3.0", sUpdatePath, ref sUpdateVersion, ref sErrorText));
+            Assert.Equal("1.2.5.0", sUpdateVersion);
+            Assert.False(oUtils.IsUpdateAvailable("1.2.5.0", sUpdatePath, ref sUpdateVersion, ref sErrorText));
+            Assert.Equal(string.Empty, sErrorText);
+            Assert.False(oUtils.IsUpdateAvailable("1.3.0.0", sUpdatePath, ref sUpdateVersion, ref sErrorText));
+            Assert.NotEqual(string.Empty, sErrorText);
         }
     }
 }
