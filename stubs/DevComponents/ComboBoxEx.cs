@@ -32,12 +32,12 @@ namespace DevComponents.DotNetBar.Controls
             if (e.Index >= 0)
             {
                 e.DrawBackground();
-                TextRenderer.DrawText(e.Graphics, GetItemText(Items[e.Index]), Font, e.Bounds, e.ForeColor, TextFormatFlags.VerticalCenter);
+                TextRenderer.DrawText(e.Graphics, GetItemText(Items[e.Index]), Font, e.Bounds, e.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
             }
             else
             {
                 e.Graphics.FillRectangle(SystemBrushes.Window, e.Bounds);
-                TextRenderer.DrawText(e.Graphics, msWatermarkText, Font, e.Bounds, SystemColors.GrayText, TextFormatFlags.VerticalCenter);
+                TextRenderer.DrawText(e.Graphics, msWatermarkText, Font, e.Bounds, SystemColors.GrayText, TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
             }
             e.DrawFocusRectangle();
         }
