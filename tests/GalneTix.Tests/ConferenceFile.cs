@@ -23,18 +23,31 @@ namespace GalneTix.Tests
             string sPath = Path.Combine(Path.GetTempPath(), "GalneTix" + Guid.NewGuid().ToString("N"), "Conference.db");
             Directory.CreateDirectory(Path.GetDirectoryName(sPath));
 
-            ProcessStartInfo oStart = new ProcessStartInfo("sqlite3", "\"" + sPath + "\"");
+            SqlRun(sPath, File.ReadAllText(Path.Combine(sDir, "003_GalneTixData", "GalneTix.sql")));
+            return sPath;
+        }
+
+        /// <summary>
+        /// Runs SQL on a file through sqlite3, each value bound to ?1, ?2, ...; gives what it prints.
+        /// </summary>
+        public static string SqlRun(string sFile, string sSql, params string[] arrValues)
+        {
+            ProcessStartInfo oStart = new ProcessStartInfo("sqlite3", "\"" + sFile + "\"");
             oStart.UseShellExecute = false;
             oStart.RedirectStandardInput = true;
+            oStart.RedirectStandardOutput = true;
             using (Process oProcess = Process.Start(oStart))
             {
-                oProcess.StandardInput.Write(File.ReadAllText(Path.Combine(sDir, "003_GalneTixData", "GalneTix.sql")));
+                for (int i = 0; i < arrValues.Length; i++)
+                    oProcess.StandardInput.WriteLine(".parameter set ?" + (i + 1) + " \"" + arrValues[i] + "\"");
+                oProcess.StandardInput.WriteLine(sSql);
                 oProcess.StandardInput.Close();
+                string sOut = oProcess.StandardOutput.ReadToEnd();
                 oProcess.WaitForExit();
                 if (oProcess.ExitCode != 0)
-                    throw new InvalidOperationException("sqlite3 failed making " + sPath);
+                    throw new InvalidOperationException("sqlite3 failed on " + sFile);
+                return sOut.Trim();
             }
-            return sPath;
         }
 
         /// <summary>

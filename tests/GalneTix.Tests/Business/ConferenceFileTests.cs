@@ -75,15 +75,15 @@ namespace GalneTix.Tests
             Assert.InRange(oLock.dLockRelease, DateTime.Now.AddMinutes(29), DateTime.Now.AddMinutes(30));
 
             Assert.False(moProcessor.LockObtain("DESK2"));
-            BusinessFill.SqlRun(msFile, "UPDATE LockInfo SET LockRelease = ?1;", DateTime.Now.AddMinutes(1).ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture));
+            ConferenceFile.SqlRun(msFile, "UPDATE LockInfo SET LockRelease = ?1;", DateTime.Now.AddMinutes(1).ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture));
             Assert.True(moProcessor.LockObtain("DESK1"));
             Assert.True(moProcessor.LockCheck().dLockRelease > DateTime.Now.AddMinutes(29));
 
-            BusinessFill.SqlRun(msFile, "UPDATE LockInfo SET LockRelease = ?1;", DateTime.Now.AddMinutes(-1).ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture));
+            ConferenceFile.SqlRun(msFile, "UPDATE LockInfo SET LockRelease = ?1;", DateTime.Now.AddMinutes(-1).ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture));
             Assert.True(moProcessor.LockObtain("DESK2"));
             Assert.Equal("DESK2", moProcessor.LockCheck().sWorkstationName);
             Assert.False(moProcessor.LockObtain("DESK1"));
-            Assert.Equal("1", BusinessFill.SqlRun(msFile, "SELECT count(*) FROM LockInfo;"));
+            Assert.Equal("1", ConferenceFile.SqlRun(msFile, "SELECT count(*) FROM LockInfo;"));
         }
 
         [Fact]

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using GalneTix.Business;
 using GalneTix.Entities;
@@ -66,27 +65,6 @@ namespace GalneTix.Tests
             oPerson.oName.sFirstName = sFirst;
             oPerson.oName.sLastName = sLast;
             return oPerson;
-        }
-
-        /// <summary>
-        /// Runs SQL on a file through sqlite3, each value bound to ?1, ?2, ...; gives what it prints.
-        /// </summary>
-        public static string SqlRun(string sFile, string sSql, params string[] arrValues)
-        {
-            ProcessStartInfo oStart = new ProcessStartInfo("sqlite3", "\"" + sFile + "\"");
-            oStart.UseShellExecute = false;
-            oStart.RedirectStandardInput = true;
-            oStart.RedirectStandardOutput = true;
-            using (Process oProcess = Process.Start(oStart))
-            {
-                for (int i = 0; i < arrValues.Length; i++)
-                    oProcess.StandardInput.WriteLine(".parameter set ?" + (i + 1) + " \"" + arrValues[i] + "\"");
-                oProcess.StandardInput.WriteLine(sSql);
-                oProcess.StandardInput.Close();
-                string sOut = oProcess.StandardOutput.ReadToEnd();
-                oProcess.WaitForExit();
-                return sOut.Trim();
-            }
         }
     }
 

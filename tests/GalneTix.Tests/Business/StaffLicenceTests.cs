@@ -100,7 +100,7 @@ namespace GalneTix.Tests
 
             Assert.True(moProcessor.LicenseRegister("BEGIN LICENSE\nTest Co\n00001\nNOT-A-SERIAL\nNOTAKEY     TEXT\nEND LICENSE"));
             Assert.True(moProcessor.LicenseRegister("BEGIN LICENSE\nTest Co\n00001\nSTILL-NOT-ONE\nPLAIN\nTEXT\nEND LICENSE"));
-            Assert.Equal("STILL-NOT-ONE|PLAINTEXT", BusinessFill.SqlRun(msLicenceFile, "SELECT SerialNumber, LicenseData FROM LICENSEINFO;"));
+            Assert.Equal("STILL-NOT-ONE|PLAINTEXT", ConferenceFile.SqlRun(msLicenceFile, "SELECT SerialNumber, LicenseData FROM LICENSEINFO;"));
             Assert.ThrowsAny<Exception>(() => moProcessor.LicenseRead());
         }
     }
