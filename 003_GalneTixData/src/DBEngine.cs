@@ -2806,13 +2806,13 @@ namespace GalneTix.Data
                 }
                 else if (oRate.flgDelete)
                 {
-                    oTempItem = oRate.HandleHistory(oOldConference.listCategories.CategoryGet(oRate.gCategoryID), DateTime.Now);
+                    oTempItem = oOldConference.listCategories.CategoryGet(oRate.gCategoryID).HandleHistory(oRate, DateTime.Now);
                     oHistoryItems.Add(oTempItem);
                     CategoryDelete(oRate.gCategoryID, gModUserID);
                 }
                 else if (oRate.flgIsChanged)
                 {
-                    oTempItem = oRate.HandleHistory(oOldConference.listCategories.CategoryGet(oRate.gCategoryID), DateTime.Now);
+                    oTempItem = oOldConference.listCategories.CategoryGet(oRate.gCategoryID).HandleHistory(oRate, DateTime.Now);
                     oHistoryItems.Add(oTempItem);
                     CategoryPut(oRate, gModUserID);
                 }
@@ -2828,13 +2828,13 @@ namespace GalneTix.Data
                 }
                 else if (oEvent.flgDelete)
                 {
-                    oTempItem = oEvent.HandleHistory(oOldConference.listEvents.EventGet(oEvent.gEventID), DateTime.Now);
+                    oTempItem = oOldConference.listEvents.EventGet(oEvent.gEventID).HandleHistory(oEvent, DateTime.Now);
                     oHistoryItems.Add(oTempItem);
                     EventDelete(oEvent.gEventID, gModUserID);
                 }
                 else if (oEvent.flgIsChanged)
                 {
-                    oTempItem = oEvent.HandleHistory(oOldConference.listEvents.EventGet(oEvent.gEventID), DateTime.Now);
+                    oTempItem = oOldConference.listEvents.EventGet(oEvent.gEventID).HandleHistory(oEvent, DateTime.Now);
                     oHistoryItems.Add(oTempItem);
                     EventPut(oEvent, gModUserID);
                 }

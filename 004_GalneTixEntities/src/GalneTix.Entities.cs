@@ -150,6 +150,21 @@ namespace GalneTix.Entities
                 case PaymentMethod.other:
                     sDesc = "Other";
                     break;
+                case PaymentMethod.CreditCard:
+                    sDesc = "Credit Card";
+                    break;
+                case PaymentMethod.DebitCard:
+                    sDesc = "Debit Card";
+                    break;
+                case PaymentMethod.Money_Order:
+                    sDesc = "Money Order";
+                    break;
+                case PaymentMethod.PO:
+                    sDesc = "PO";
+                    break;
+                case PaymentMethod.Wire:
+                    sDesc = "Wire";
+                    break;
             }
             return sDesc;
         }
@@ -182,6 +197,21 @@ namespace GalneTix.Entities
                     break;
                 case "Other":
                     ePm = PaymentMethod.other;
+                    break;
+                case "Credit Card":
+                    ePm = PaymentMethod.CreditCard;
+                    break;
+                case "Debit Card":
+                    ePm = PaymentMethod.DebitCard;
+                    break;
+                case "Money Order":
+                    ePm = PaymentMethod.Money_Order;
+                    break;
+                case "PO":
+                    ePm = PaymentMethod.PO;
+                    break;
+                case "Wire":
+                    ePm = PaymentMethod.Wire;
                     break;
             }
             return ePm;

@@ -27,10 +27,9 @@ namespace GalneTix.Entities
             Random r = new Random(iIteration);
 
             int i;
-            // This yields 1 to Count - 1, and subtracting one gives indexes 0 to Count - 2. With a
-            // single rate, Next(1, 1) returns 1 and index 0 is used. An empty list makes Next
-            // throw.
-            i = r.Next(1, oRates.Count);
+            // This yields 1 to Count, and subtracting one gives indexes 0 to Count - 1, so every
+            // rate can be drawn. An empty list makes the index throw.
+            i = r.Next(1, oRates.Count + 1);
 
             oReturn = (Category)oRates[i - 1];
             iIteration++;

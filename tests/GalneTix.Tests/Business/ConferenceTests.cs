@@ -11,10 +11,10 @@ namespace GalneTix.Tests
     public class ConferenceTests
     {
         #region Helpers
-        private static GalneTixProcessor ProcessorGet()
+        private static GalneTixProcessor ProcessorGet(string sFile)
         {
             GalneTixProcessor oProcessor = new GalneTixProcessor();
-            oProcessor.ConnectionStringSet(ConferenceFile.ConnectionString(ConferenceFile.Create()));
+            oProcessor.ConnectionStringSet(ConferenceFile.ConnectionString(sFile));
             oProcessor.ActiveStaffMember = new User { gUserID = Guid.NewGuid() };
             return oProcessor;
         }
@@ -23,7 +23,8 @@ namespace GalneTix.Tests
         [Fact]
         public void ConferencePutAddsChangesAndDeletesRatesAndEvents()
         {
-            GalneTixProcessor oProcessor = ProcessorGet();
+            string sFile = ConferenceFile.Create();
+            GalneTixProcessor oProcessor = ProcessorGet(sFile);
             Conference oConference = new Conference { sName = "Spring Meet", flgUseLogo = true };
             oConference.listCategories.Add(new Category { sCategoryDescription = "Member", dValue = 100 });
             oConference.listCategories.Add(new Category { sCategoryDescription = "Guest", dValue = 40.5 });
@@ -58,6 +59,10 @@ namespace GalneTix.Tests
             EventList oEvents = oProcessor.EventListGet(true);
             Assert.Single(oEvents);
             Assert.Equal(90, oEvents[0].iMax);
+            // History reads "old to new", as for groups, persons and payments.
+            string sHistory = ConferenceFile.SqlRun(sFile, "SELECT HistoryDesc FROM HISTORY;");
+            Assert.Contains("Rate Value:100 to 120", sHistory);
+            Assert.Contains("Max:80 to 90", sHistory);
         }
     }
 }

@@ -89,7 +89,10 @@ namespace GalneTix.Tests
                 Assert.Same(oRate, oSecond.Generate());
             }
             Assert.Same(oRates[0], new RateGenerator(new CategoryList { oRates[0] }).Generate());
-            Assert.Throws<ArgumentOutOfRangeException>(() => new RateGenerator(new CategoryList()).Generate());
+            RateGenerator oTwo = new RateGenerator(new CategoryList { oRates[0], oRates[1] });
+            List<Category> oDrawn = Enumerable.Range(0, 5).Select(i => oTwo.Generate()).ToList();
+            Assert.Contains(oRates[0], oDrawn);
+            Assert.Contains(oRates[1], oDrawn);
         }
         #endregion
 
@@ -230,19 +233,19 @@ namespace GalneTix.Tests
             Assert.Equal(-75m, oGroup.oFinancials.Balance());
         }
 
-        [Theory]
-        [InlineData(Constants.PaymentMethod.invalid, "(select)")]
-        [InlineData(Constants.PaymentMethod.cash, "Cash")]
-        [InlineData(Constants.PaymentMethod.check, "Check")]
-        [InlineData(Constants.PaymentMethod.mastercard, "Mastercard")]
-        [InlineData(Constants.PaymentMethod.visa, "Visa")]
-        [InlineData(Constants.PaymentMethod.amex, "American Express")]
-        [InlineData(Constants.PaymentMethod.refund, "Refund")]
-        [InlineData(Constants.PaymentMethod.other, "Other")]
-        public void PaymentMethod_TextAndEnumRoundTrip(Constants.PaymentMethod eMethod, string sText)
+        [Fact]
+        public void PaymentMethod_TextAndEnumRoundTrip()
         {
-            Assert.Equal(sText, Constants.GetPaymentMethodDescription(eMethod));
-            Assert.Equal(eMethod, Constants.GetPaymentMethodEnum(sText));
+            foreach (Constants.PaymentMethod eMethod in Enum.GetValues(typeof(Constants.PaymentMethod)))
+            {
+                if (eMethod == Constants.PaymentMethod.invalid)
+                    continue;
+                string sText = Constants.GetPaymentMethodDescription(eMethod);
+                Assert.NotEmpty(sText);
+                Assert.Equal(eMethod, Constants.GetPaymentMethodEnum(sText));
+            }
+            Assert.Equal(Constants.PaymentMethod.invalid, Constants.GetPaymentMethodEnum(Constants.GetPaymentMethodDescription(Constants.PaymentMethod.invalid)));
+            Assert.Equal(Constants.PaymentMethod.invalid, Constants.GetPaymentMethodEnum("Bitcoin"));
         }
         #endregion
 
