@@ -1,7 +1,7 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Data;
-using System.Linq;
 using GalneTix.Data;
 using GalneTix.Entities;
 using static GalneTix.Entities.Constants;
@@ -14,7 +14,14 @@ namespace GalneTix.Reports
     /// </summary>
     public class ReportsEngine : DBEngine
     {
+        #region Fields
+
+        /// <summary>
+        /// Set when the program runs without a licence: every report is marked DEMO.
+        /// </summary>
         public Boolean bIsDemoMode;
+
+        #endregion
 
         #region Label Reports
 
@@ -24,10 +31,15 @@ namespace GalneTix.Reports
         public DataSet AttendeeLabelsGet(Boolean flgIncludeTitles, List<Guid> oAttendee)
         {
             DataSet oDS = new DataSet();
-            TableAdd(oDS, "Attendee", "FirstName,MI,LastName,Title,GroupName,City,State,Zipcode,Rate", AttendeesGet(oAttendee),
-                o => new object[] { o.oName.sFirstName, o.oName.sMI, o.oName.sLastName,
-                                    flgIncludeTitles ? PersonGet(o.gPersonID).sTitle : String.Empty,
-                                    o.sGroupName, o.oAddress.sCity, o.oAddress.sState, o.oAddress.sZipcode, o.sAttendeeRate });
+            DataTable oTable = oDS.Tables.Add("Attendee");
+
+            ColumnsAdd(oTable, typeof(String), "FirstName", "MI", "LastName", "Title", "GroupName", "City", "State", "Zipcode", "Rate");
+            foreach (Attendee oItem in AttendeesGet(oAttendee))
+            {
+                oTable.Rows.Add(oItem.oName.sFirstName, oItem.oName.sMI, oItem.oName.sLastName,
+                                flgIncludeTitles ? PersonGet(oItem.gPersonID).sTitle : String.Empty, oItem.sGroupName,
+                                oItem.oAddress.sCity, oItem.oAddress.sState, oItem.oAddress.sZipcode, oItem.sAttendeeRate);
+            }
             return DemoMark(oDS, false);
         }
 
@@ -37,7 +49,13 @@ namespace GalneTix.Reports
         public DataSet AddressesGet(List<Guid> oGroups, Boolean flgDemo)
         {
             DataSet oDS = new DataSet();
-            AddressTableAdd(oDS, oGroups.Select(g => AttendeeGroupGet(g, false)));
+            GroupList oList = new GroupList();
+
+            foreach (Guid gGroupID in oGroups)
+            {
+                oList.Add(AttendeeGroupGet(gGroupID, false));
+            }
+            AddressTableAdd(oDS, oList);
             return DemoMark(oDS, flgDemo);
         }
 
@@ -47,8 +65,13 @@ namespace GalneTix.Reports
         public DataSet TicketLabelsGet(List<EventTicket> oTickets, Boolean flgDemo)
         {
             DataSet oDS = new DataSet();
-            TableAdd(oDS, "Ticket", "EventDescription,Name,GroupName", oTickets,
-                o => new object[] { o.sEventDescription, o.sName, o.sGroup });
+            DataTable oTable = oDS.Tables.Add("Ticket");
+
+            ColumnsAdd(oTable, typeof(String), "EventDescription", "Name", "GroupName");
+            foreach (EventTicket oItem in oTickets)
+            {
+                oTable.Rows.Add(oItem.sEventDescription, oItem.sName, oItem.sGroup);
+            }
             return DemoMark(oDS, flgDemo);
         }
 
@@ -59,17 +82,38 @@ namespace GalneTix.Reports
         {
             DataSet oDS = new DataSet();
             Group oGroup = AttendeeGroupGet(gCompanyID, true);
+            GroupList oList = new GroupList();
+            DataTable oTable;
 
-            AddressTableAdd(oDS, new[] { oGroup });
-            TableAdd(oDS, "Person", "FirstName,MI,LastName,Title,Rate,RateValue:Double", oGroup.oPersonList,
-                o => new object[] { o.oName.sFirstName, o.oName.sMI, o.oName.sLastName, o.sTitle,
-                                    o.oRate.sCategoryDescription, o.oRate.dValue });
-            TableAdd(oDS, "Event", "Name,EventDescription,EventValue:Double",
-                oGroup.oEventList.SelectMany(r => r.Select(e => new { r.oPerson, e })),
-                o => new object[] { o.oPerson.oName.FullName(), o.e.sDescription, o.e.dValue });
-            oGroup.oPaymentList.ForEach(p => p.sGroupName = oGroup.sName);
+            oList.Add(oGroup);
+            AddressTableAdd(oDS, oList);
+
+            oTable = oDS.Tables.Add("Person");
+            ColumnsAdd(oTable, typeof(String), "FirstName", "MI", "LastName", "Title", "Rate");
+            ColumnsAdd(oTable, typeof(Double), "RateValue");
+            foreach (Person oItem in oGroup.oPersonList)
+            {
+                oTable.Rows.Add(oItem.oName.sFirstName, oItem.oName.sMI, oItem.oName.sLastName, oItem.sTitle,
+                                oItem.oRate.sCategoryDescription, oItem.oRate.dValue);
+            }
+
+            oTable = oDS.Tables.Add("Event");
+            ColumnsAdd(oTable, typeof(String), "Name", "EventDescription");
+            ColumnsAdd(oTable, typeof(Double), "EventValue");
+            foreach (RegisteredEvents oEvents in oGroup.oEventList)
+            {
+                foreach (Event oItem in oEvents)
+                {
+                    oTable.Rows.Add(oEvents.oPerson.oName.FullName(), oItem.sDescription, oItem.dValue);
+                }
+            }
+
+            foreach (Payment oItem in oGroup.oPaymentList)
+            {
+                oItem.sGroupName = oGroup.sName;
+            }
             PaymentTableAdd(oDS, oGroup.oPaymentList);
-            FeeTableAdd(oDS, new[] { oGroup });
+            FeeTableAdd(oDS, oList);
             return DemoMark(oDS, flgDemo);
         }
 
@@ -77,11 +121,17 @@ namespace GalneTix.Reports
 
         #region Listing Reports
 
+        /// <summary>
+        /// The attendees whose names fall in the range, with their rates.
+        /// </summary>
         public DataSet AttendeeRateDetailGet(String sFromText, String sToText)
         {
             return AttendeeRateTableGet(AttendeeGet(sFromText, sToText, true, false));
         }
 
+        /// <summary>
+        /// The attendees of the groups whose names fall in the range, with their rates.
+        /// </summary>
         public DataSet AttendeeRateGroupGet(String sFromText, String sToText)
         {
             return AttendeeRateTableGet(AttendeeGet(sFromText, sToText, false, true));
@@ -93,11 +143,16 @@ namespace GalneTix.Reports
         public DataSet AttendeeByRateGet(Category oRate)
         {
             DataSet oDS = new DataSet();
-            Dictionary<Guid, String> oNames = GroupListGet(false).ToDictionary(g => g.gGroupID, g => g.sName);
+            DataTable oTable = oDS.Tables.Add("Attendee");
+            Dictionary<Guid, String> oNames = GroupNamesGet(GroupListGet(false));
 
-            TableAdd(oDS, "Attendee", "FirstName,MI,LastName,GroupName,Rate,RateValue:Double", PersonsPerRateGet(oRate),
-                o => new object[] { o.oName.sFirstName, o.oName.sMI, o.oName.sLastName, oNames[o.gCompanyID],
-                                    o.oRate.sCategoryDescription, o.oRate.dValue });
+            ColumnsAdd(oTable, typeof(String), "FirstName", "MI", "LastName", "GroupName", "Rate");
+            ColumnsAdd(oTable, typeof(Double), "RateValue");
+            foreach (Person oItem in PersonsPerRateGet(oRate))
+            {
+                oTable.Rows.Add(oItem.oName.sFirstName, oItem.oName.sMI, oItem.oName.sLastName, oNames[oItem.gCompanyID],
+                                oItem.oRate.sCategoryDescription, oItem.oRate.dValue);
+            }
             return DemoMark(oDS, false);
         }
 
@@ -107,13 +162,21 @@ namespace GalneTix.Reports
         public DataSet AttendeeCountListGet(String sFromText, String sToText)
         {
             DataSet oDS = new DataSet();
-            System.Collections.Hashtable oCounts = ParticpantCountPerGroupGet();
+            DataTable oTable = oDS.Tables.Add("Group");
+            Hashtable oCounts = ParticpantCountPerGroupGet();
 
-            TableAdd(oDS, "Group", "Name,City,State,AttendeeCount:Int32", GroupListGet(false, sFromText, sToText),
-                o => new object[] { o.sName, o.oAddress.sCity, o.oAddress.sState, oCounts[o.gGroupID] ?? 0 });
+            ColumnsAdd(oTable, typeof(String), "Name", "City", "State");
+            ColumnsAdd(oTable, typeof(Int32), "AttendeeCount");
+            foreach (Group oItem in GroupListGet(false, sFromText, sToText))
+            {
+                oTable.Rows.Add(oItem.sName, oItem.oAddress.sCity, oItem.oAddress.sState, oCounts[oItem.gGroupID] ?? 0);
+            }
             return DemoMark(oDS, false);
         }
 
+        /// <summary>
+        /// The address of every group.
+        /// </summary>
         public DataSet AttendeeGroupAddressListGet()
         {
             DataSet oDS = new DataSet();
@@ -127,8 +190,13 @@ namespace GalneTix.Reports
         public DataSet EventAttendeeGet(Event oEvent)
         {
             DataSet oDS = new DataSet();
-            TableAdd(oDS, "Attendee", "EventName,FirstName,MI,LastName,GroupName", AttendeeEventGet(oEvent),
-                o => new object[] { o.sEventName, o.oName.sFirstName, o.oName.sMI, o.oName.sLastName, o.sGroupName });
+            DataTable oTable = oDS.Tables.Add("Attendee");
+
+            ColumnsAdd(oTable, typeof(String), "EventName", "FirstName", "MI", "LastName", "GroupName");
+            foreach (Attendee oItem in AttendeeEventGet(oEvent))
+            {
+                oTable.Rows.Add(oItem.sEventName, oItem.oName.sFirstName, oItem.oName.sMI, oItem.oName.sLastName, oItem.sGroupName);
+            }
             return DemoMark(oDS, false);
         }
 
@@ -138,14 +206,23 @@ namespace GalneTix.Reports
         public DataSet EventGroupDetailGet(String sFromText, String sToText)
         {
             DataSet oDS = new DataSet();
-            TableAdd(oDS, "Attendee", "GroupName,AddressLine1,AddressLine2,City,State,Zipcode,FirstName,MI,LastName,EventName,EventPrice:Double",
-                AttendeeGroupEventGet(sFromText, sToText),
-                o => new object[] { o.sGroupName, o.oAddress.sAddressLine1, o.oAddress.sAddressLine2, o.oAddress.sCity,
-                                    o.oAddress.sState, o.oAddress.sZipcode, o.oName.sFirstName, o.oName.sMI,
-                                    o.oName.sLastName, o.sEventName, o.dEventPrice });
+            DataTable oTable = oDS.Tables.Add("Attendee");
+
+            ColumnsAdd(oTable, typeof(String), "GroupName", "AddressLine1", "AddressLine2", "City", "State", "Zipcode",
+                       "FirstName", "MI", "LastName", "EventName");
+            ColumnsAdd(oTable, typeof(Double), "EventPrice");
+            foreach (Attendee oItem in AttendeeGroupEventGet(sFromText, sToText))
+            {
+                oTable.Rows.Add(oItem.sGroupName, oItem.oAddress.sAddressLine1, oItem.oAddress.sAddressLine2, oItem.oAddress.sCity,
+                                oItem.oAddress.sState, oItem.oAddress.sZipcode, oItem.oName.sFirstName, oItem.oName.sMI,
+                                oItem.oName.sLastName, oItem.sEventName, oItem.dEventPrice);
+            }
             return DemoMark(oDS, false);
         }
 
+        /// <summary>
+        /// The charges, payments and balance of each group in the range.
+        /// </summary>
         public DataSet GroupFeesGet(String sFromText, String sToText)
         {
             DataSet oDS = new DataSet();
@@ -161,16 +238,22 @@ namespace GalneTix.Reports
                                                     Boolean flgLimitMethod, Boolean flgLimitGroup)
         {
             DataSet oDS = new DataSet();
-            Dictionary<Guid, String> oNames = GroupListGet(false, flgLimitGroup ? sFromText : String.Empty,
-                                                           flgLimitGroup ? sToText : String.Empty)
-                                              .ToDictionary(g => g.gGroupID, g => g.sName);
+            Dictionary<Guid, String> oNames = GroupNamesGet(GroupListGet(false, flgLimitGroup ? sFromText : String.Empty,
+                                                                         flgLimitGroup ? sToText : String.Empty));
             PaymentList oPayments = PaymentsGet(flgLimitDate ? dStartDate : DateTime.MinValue,
                                                 flgLimitDate ? dEndDate : DateTime.MinValue,
                                                 flgLimitMethod ? ePaymentMethod : PaymentMethod.invalid);
+            PaymentList oList = new PaymentList();
 
-            oPayments.RemoveAll(p => !oNames.ContainsKey(p.gCompanyID));
-            oPayments.ForEach(p => p.sGroupName = oNames[p.gCompanyID]);
-            PaymentTableAdd(oDS, oPayments);
+            foreach (Payment oItem in oPayments)
+            {
+                if (oNames.ContainsKey(oItem.gCompanyID))
+                {
+                    oItem.sGroupName = oNames[oItem.gCompanyID];
+                    oList.Add(oItem);
+                }
+            }
+            PaymentTableAdd(oDS, oList);
             return DemoMark(oDS, false);
         }
 
@@ -181,49 +264,82 @@ namespace GalneTix.Reports
         private DataSet AttendeeRateTableGet(AttendeeList oAttendees)
         {
             DataSet oDS = new DataSet();
-            TableAdd(oDS, "Attendee", "FirstName,MI,LastName,GroupName,AddressLine1,City,State,Zipcode,Rate,RateValue:Double", oAttendees,
-                o => new object[] { o.oName.sFirstName, o.oName.sMI, o.oName.sLastName, o.sGroupName, o.oAddress.sAddressLine1,
-                                    o.oAddress.sCity, o.oAddress.sState, o.oAddress.sZipcode, o.sAttendeeRate, o.dAttendeePrice });
+            DataTable oTable = oDS.Tables.Add("Attendee");
+
+            ColumnsAdd(oTable, typeof(String), "FirstName", "MI", "LastName", "GroupName", "AddressLine1", "City", "State", "Zipcode", "Rate");
+            ColumnsAdd(oTable, typeof(Double), "RateValue");
+            foreach (Attendee oItem in oAttendees)
+            {
+                oTable.Rows.Add(oItem.oName.sFirstName, oItem.oName.sMI, oItem.oName.sLastName, oItem.sGroupName, oItem.oAddress.sAddressLine1,
+                                oItem.oAddress.sCity, oItem.oAddress.sState, oItem.oAddress.sZipcode, oItem.sAttendeeRate, oItem.dAttendeePrice);
+            }
             return DemoMark(oDS, false);
         }
 
-        private void AddressTableAdd(DataSet oDS, IEnumerable<Group> oGroups)
+        private void AddressTableAdd(DataSet oDS, GroupList oGroups)
         {
-            TableAdd(oDS, "Group", "Name,AddressLine1,AddressLine2,City,State,Zipcode,Phone,Email", oGroups,
-                o => new object[] { o.sName, o.oAddress.sAddressLine1, o.oAddress.sAddressLine2, o.oAddress.sCity,
-                                    o.oAddress.sState, o.oAddress.sZipcode, o.oPhoneNumber.sPhoneNumber, o.sEmail });
+            DataTable oTable = oDS.Tables.Add("Group");
+
+            ColumnsAdd(oTable, typeof(String), "Name", "AddressLine1", "AddressLine2", "City", "State", "Zipcode", "Phone", "Email");
+            foreach (Group oItem in oGroups)
+            {
+                oTable.Rows.Add(oItem.sName, oItem.oAddress.sAddressLine1, oItem.oAddress.sAddressLine2, oItem.oAddress.sCity,
+                                oItem.oAddress.sState, oItem.oAddress.sZipcode, oItem.oPhoneNumber.sPhoneNumber, oItem.sEmail);
+            }
         }
 
-        private void FeeTableAdd(DataSet oDS, IEnumerable<Group> oGroups)
+        private void FeeTableAdd(DataSet oDS, GroupList oGroups)
         {
-            TableAdd(oDS, "Fees", "Name,ParticipantFee:Decimal,EventFee:Decimal,TotalCharges:Decimal,Paid:Decimal,Balance:Decimal", oGroups,
-                o => new object[] { o.sName, o.oFinancials.dParticipantFee, o.oFinancials.dEventFee,
-                                    o.oFinancials.TotalCharges(), o.oFinancials.dPaid, o.oFinancials.Balance() });
+            DataTable oTable = oDS.Tables.Add("Fees");
+
+            ColumnsAdd(oTable, typeof(String), "Name");
+            ColumnsAdd(oTable, typeof(Decimal), "ParticipantFee", "EventFee", "TotalCharges", "Paid", "Balance");
+            foreach (Group oItem in oGroups)
+            {
+                oTable.Rows.Add(oItem.sName, oItem.oFinancials.dParticipantFee, oItem.oFinancials.dEventFee,
+                                oItem.oFinancials.TotalCharges(), oItem.oFinancials.dPaid, oItem.oFinancials.Balance());
+            }
         }
 
-        private void PaymentTableAdd(DataSet oDS, IEnumerable<Payment> oPayments)
+        private void PaymentTableAdd(DataSet oDS, PaymentList oPayments)
         {
-            TableAdd(oDS, "Payment", "GroupName,Date:DateTime,Method,Description,AdditionalNumber:Int32,Amount:Double", oPayments,
-                o => new object[] { o.sGroupName, o.dtCreated, GetPaymentMethodDescription(o.eMethod), o.sDescription,
-                                    o.iAdditionalNumber, o.dValue });
+            DataTable oTable = oDS.Tables.Add("Payment");
+
+            ColumnsAdd(oTable, typeof(String), "GroupName");
+            ColumnsAdd(oTable, typeof(DateTime), "Date");
+            ColumnsAdd(oTable, typeof(String), "Method", "Description");
+            ColumnsAdd(oTable, typeof(Int32), "AdditionalNumber");
+            ColumnsAdd(oTable, typeof(Double), "Amount");
+            foreach (Payment oItem in oPayments)
+            {
+                oTable.Rows.Add(oItem.sGroupName, oItem.dtCreated, GetPaymentMethodDescription(oItem.eMethod), oItem.sDescription,
+                                oItem.iAdditionalNumber, oItem.dValue);
+            }
         }
 
         /// <summary>
-        /// Adds table sName with a row per item. sColumns lists the column names, each text unless
-        /// it names a System type after a colon ("Amount:Double").
+        /// Adds a column of type tType to oTable for each name in sNames, in order.
         /// </summary>
-        private void TableAdd<T>(DataSet oDS, String sName, String sColumns, IEnumerable<T> oItems, Func<T, object[]> fRow)
+        private void ColumnsAdd(DataTable oTable, Type tType, params String[] sNames)
         {
-            DataTable oTable = oDS.Tables.Add(sName);
-            foreach (String sColumn in sColumns.Split(','))
+            foreach (String sName in sNames)
             {
-                String[] sParts = sColumn.Split(':');
-                oTable.Columns.Add(sParts[0], sParts.Length > 1 ? Type.GetType("System." + sParts[1]) : typeof(String));
+                oTable.Columns.Add(sName, tType);
             }
-            foreach (T oItem in oItems)
+        }
+
+        /// <summary>
+        /// The name of each group in oGroups, by its ID.
+        /// </summary>
+        private Dictionary<Guid, String> GroupNamesGet(GroupList oGroups)
+        {
+            Dictionary<Guid, String> oNames = new Dictionary<Guid, String>();
+
+            foreach (Group oItem in oGroups)
             {
-                oTable.Rows.Add(fRow(oItem));
+                oNames[oItem.gGroupID] = oItem.sName;
             }
+            return oNames;
         }
 
         /// <summary>
