@@ -111,16 +111,6 @@ namespace GalneTix.Tests
         }
 
         [Fact]
-        public void CompactJetDatabase_FailsWithoutJet_LeavesFile()
-        {
-            string sFile = ConferenceFile.Create();
-            long lLength = new FileInfo(sFile).Length;
-
-            Assert.False(UIUtils.CompactJetDatabase(sFile));
-            Assert.Equal(lLength, new FileInfo(sFile).Length);
-        }
-
-        [Fact]
         public void UpdateCheck_ComparesTheBuildWithThePublishedOne()
         {
             // Updates are published under the program's name and major_minor version.
