@@ -29,8 +29,8 @@ namespace GalneTix.Data
         public static OleDbDataReader OpenDR(OleDbCommand oDbCommand, OleDbConnection oDBConnection, StringBuilder oSBSQL, System.Collections.Generic.List<OleDbParameter> oParameters)
         {
 
-            // lets create our command            
-            oDbCommand = new OleDbCommand();
+            // lets create our command when the caller has none
+            if (oDbCommand == null) oDbCommand = new OleDbCommand();
             oDbCommand.CommandText = oSBSQL.ToString();
             if (oDbCommand.Connection == null)
             {
@@ -123,9 +123,9 @@ namespace GalneTix.Data
             String sClass = oStackFrame.GetMethod().ReflectedType.Name + "\\" + oStackFrame.GetMethod().Name;
             dEnd = DateTime.Now;
             ts = dEnd - dStart;
-            // Seconds and Milliseconds are components of the span, not totals. A call lasting 1
-            // min 2.5 s prints "2s 500ms", so longer calls read shorter than they were.
-            Trace.WriteLine(dEnd.ToString("T") + " " + sClass + " (" + ts.Seconds.ToString() + "s " + ts.Milliseconds.ToString() + "ms) ended");
+            // Whole seconds in all, then the milliseconds: a call lasting 1 min 2.5 s prints
+            // "62s 500ms".
+            Trace.WriteLine(dEnd.ToString("T") + " " + sClass + " (" + ((int)ts.TotalSeconds).ToString() + "s " + ts.Milliseconds.ToString() + "ms) ended");
             // The start time is reset after each use, so the next timed call needs a fresh
             // LogStart.
             dStart = DateTime.MinValue;

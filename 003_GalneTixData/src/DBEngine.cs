@@ -66,7 +66,7 @@ namespace GalneTix.Data
 
         public bool IsDatabase(string sConnect, ref string sResult)
         {
-            OleDbConnection oDB;
+            OleDbConnection oDB = null;
             OleDbCommand oCom;
             bool flgConnect = false;
 
@@ -97,6 +97,7 @@ namespace GalneTix.Data
             }
             catch (OleDbException e)
             {
+                if (oDB != null) oDB.Close();
                 sResult = e.Message;
                 if (flgConnect)
                     sResult = "This file does not contain conference data";
@@ -1210,9 +1211,10 @@ namespace GalneTix.Data
             sSQL.Append("       INNER JOIN REGISTEREDEVENTS ON PERSON.PersonID = ");
             sSQL.Append("       REGISTEREDEVENTS.PersonID) INNER JOIN EVENT ON ");
             sSQL.Append("       REGISTEREDEVENTS.EventID = EVENT.EventID ");
+            sSQL.Append("   WHERE REGISTEREDEVENTS.Deleted=False ");
             if (oEvent != null)
             {
-                sSQL.Append("   WHERE EVENT.EventID = @EVENTID ");
+                sSQL.Append("   AND EVENT.EventID = @EVENTID ");
                 oParms = new List<OleDbParameter>();
                 oParms.Add(DBDataHelper.CreateParm("@EVENTID", oEvent.gEventID));
             } 
@@ -2395,9 +2397,12 @@ namespace GalneTix.Data
                 oTempItem = null;
                 if (oTempPayment.flgDelete)
                 {
-                    oPayment = PaymentGet(oTempPayment.gPaymentID);
-                    oTempItem = oPayment.HandleHistory(oTempPayment, dtTime);
-                    PaymentDelete(oTempPayment.gPaymentID, gModUserID);
+                    if (oTempPayment.gPaymentID != Guid.Empty)
+                    {
+                        oPayment = PaymentGet(oTempPayment.gPaymentID);
+                        oTempItem = oPayment.HandleHistory(oTempPayment, dtTime);
+                        PaymentDelete(oTempPayment.gPaymentID, gModUserID);
+                    }
                 }
                 else if (oTempPayment.flgIsChanged)
                 {
@@ -2617,6 +2622,7 @@ namespace GalneTix.Data
             {
                 gKey = (Guid)oDr[0];
             }
+            DBDataHelper.CloseDR(moCommand, oDr);
             if (mflgDebug) DBDataHelper.LogEnd(new StackFrame(), ref dtTime);
 
             return gKey;
@@ -2683,8 +2689,11 @@ namespace GalneTix.Data
                 oParmImage = new OleDbParameter("@PHOTO", OleDbType.Binary, arrImage.Length, ParameterDirection.Input, false, 0, 0, null, DataRowVersion.Current, arrImage);
                 oParms.Add(oParmImage);
 
+                oParms.Add(DBDataHelper.CreateParm("@BRIGHTNESS", iBrightness));
+                oParms.Add(DBDataHelper.CreateParm("@CONTRAST", iContrast));
+
                 // Create some SQL
-                sSQL.Append("UPDATE CONFERENCEINFO SET CONFERENCEIMAGE=@PHOTO ");
+                sSQL.Append("UPDATE CONFERENCEINFO SET CONFERENCEIMAGE=@PHOTO, BRIGHTNESS=@BRIGHTNESS, CONTRAST=@CONTRAST ");
 
                 iSuccess = DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
                 if (iSuccess == 0)
@@ -3532,6 +3541,10 @@ namespace GalneTix.Data
             if (oUser.sPassword.Length > 0)
             {
                 sHash = GetPasswordHash(oUser.sPassword);
+                oParms.Add(DBDataHelper.CreateParm("@PASSWORDHASH", sHash));
+            }
+            else if (oUser.gUserID == Guid.Empty)
+            {
                 oParms.Add(DBDataHelper.CreateParm("@PASSWORDHASH", sHash));
             }
             

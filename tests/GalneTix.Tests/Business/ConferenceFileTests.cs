@@ -40,8 +40,11 @@ namespace GalneTix.Tests
             Assert.Equal(5, oConference.iBrightness);
             Assert.Equal(7, oConference.iContrast);
 
-            moProcessor.ConferenceLogoPut(BitmapNew(Color.Blue), 5, 7);
+            moProcessor.ConferenceLogoPut(BitmapNew(Color.Blue), 6, 8);
             Assert.Equal(Color.Blue.ToArgb(), moProcessor.ConferenceLogoGet().GetPixel(1, 2).ToArgb());
+            oConference = moProcessor.ConferenceInfoGet(false);
+            Assert.Equal(6, oConference.iBrightness);
+            Assert.Equal(8, oConference.iContrast);
         }
 
         [Fact]

@@ -168,6 +168,8 @@ namespace GalneTix.Tests
             Group oSaved = moProcessor.AttendeeGroupGet(moGroup.gGroupID);
             oSaved.oPersonList.First(p => p.gPersonID == oBob.gPersonID).flgDelete = true;
             oSaved.oPaymentList.First(p => p.dValue == 50).flgDelete = true;
+            // A payment added and taken back before it was ever saved.
+            oSaved.oPaymentList.Add(new Payment { eMethod = PaymentMethod.cash, dValue = 5, flgIsChanged = true, flgDelete = true });
             moProcessor.AttendeeGroupPut(oSaved);
             oSaved = moProcessor.AttendeeGroupGet(moGroup.gGroupID);
             Assert.Equal("Harbor Yacht Club", oSaved.sName);

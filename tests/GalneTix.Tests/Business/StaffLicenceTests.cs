@@ -46,7 +46,7 @@ namespace GalneTix.Tests
         }
 
         [Fact]
-        public void UserPutKeepsThePasswordWhenNoneIsGivenAndNeedsOneForANewUser()
+        public void UserPutKeepsThePasswordWhenNoneIsGivenAndANewUserWithoutOneCannotLogIn()
         {
             string sMessage;
             User oUser = moProcessor.UserGet(LoginValidate("desk", "pw1", out sMessage));
@@ -54,8 +54,9 @@ namespace GalneTix.Tests
             moProcessor.UserPut(oUser);
             Assert.Equal("Front", moProcessor.UserGet(LoginValidate("desk", "pw1", out sMessage)).oName.sFirstName);
 
-            Assert.ThrowsAny<Exception>(() => moProcessor.UserPut(new User { sLogin = "nopass" }));
-            Assert.Single(moProcessor.UserListGet());
+            moProcessor.UserPut(new User { sLogin = "nopass" });
+            Assert.Equal(2, moProcessor.UserListGet().Count);
+            Assert.Equal(Guid.Empty, LoginValidate("nopass", string.Empty, out sMessage));
         }
 
         [Fact]

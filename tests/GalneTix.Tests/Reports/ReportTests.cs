@@ -15,7 +15,8 @@ namespace GalneTix.Tests
     /// <summary>
     /// One conference file for the report tests, filled through GalneTixProcessor: rates Member
     /// (100) and Student (50), events Dinner (30) and Tour (20), and groups Acme, Bolt and Zeta,
-    /// each person titled "Dr" and every payment made now.
+    /// each person titled "Dr" and every payment made now. Zeta's Dee Kay registered for the Tour
+    /// and then took it back.
     /// </summary>
     public class ReportFixture
     {
@@ -41,13 +42,16 @@ namespace GalneTix.Tests
             GroupPut(oProcessor, "Acme", new[] { "Ann Lee Member Dinner Tour", "Bob Ray Student Dinner" },
                      (PaymentMethod.cash, 100), (PaymentMethod.check, 50));
             GroupPut(oProcessor, "Bolt", new[] { "Cid Fox Member Tour" }, (PaymentMethod.cash, 25));
-            GroupPut(oProcessor, "Zeta", new[] { "Dee Kay Student" }, (PaymentMethod.check, 10));
+            GroupPut(oProcessor, "Zeta", new[] { "Dee Kay Student Tour" }, (PaymentMethod.check, 10));
 
             foreach (Group oGroup in oProcessor.AttendeeGroupListGet(false))
             {
                 oIDs[oGroup.sName] = oGroup.gGroupID;
                 oProcessor.PersonListGet(oGroup.gGroupID).ForEach(p => oIDs[p.oName.sFirstName] = p.gPersonID);
             }
+            Group oZeta = oProcessor.AttendeeGroupGet(oIDs["Zeta"]);
+            oZeta.oEventList[0].flgDelete = true;
+            oProcessor.AttendeeGroupPut(oZeta);
         }
 
         /// <summary>
