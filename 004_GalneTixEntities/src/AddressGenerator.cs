@@ -389,28 +389,25 @@ namespace GalneTix.Entities
             oReturn.sAddressLine1 = i.ToString();
 
             int y;
-            // The index falls between 1 and Count - 2. With the 52 names loaded, that is 1 to 50.
-            // Next throws if the list holds fewer than two entries, because the minimum would then
-            // exceed the maximum.
-            y = r.Next(1, oStreets.Count - 1);
+            // The index falls between 0 and Count - 1, so every name loaded can be drawn.
+            y = r.Next(0, oStreets.Count);
             oReturn.sAddressLine1 = oReturn.sAddressLine1 + " " + oStreets[y];
 
             int x;
-            // The same bounds rule applies as for the street name. With the suffix list, the index
-            // lies between 1 and Count - 2.
-            x = r.Next(1, oStreetEnd.Count - 1);
+            // The same bounds rule applies as for the street name: any suffix of the list.
+            x = r.Next(0, oStreetEnd.Count);
             oReturn.sAddressLine1 = oReturn.sAddressLine1 + " " + oStreetEnd[x];
 
             int iGetState;
-            // The state index also lies between 1 and Count - 2 of oStates. The cast is needed
+            // The state index also lies between 0 and Count - 1 of oStates. The cast is needed
             // because ArrayList returns object.
-            iGetState = r.Next(1, oStates.Count - 1);
+            iGetState = r.Next(0, oStates.Count);
             oReturn.sState = (string)oStates[iGetState];
 
             int iGetCity;
             // The city is drawn from the street-name list, not from a separate list of cities. It
             // is a separate draw, so it usually differs from the street name in the same address.
-            iGetCity = r.Next(1, oStreets.Count - 1);
+            iGetCity = r.Next(0, oStreets.Count);
             oReturn.sCity = (string)oStreets[iGetCity];
 
             int iZipCode;

@@ -422,9 +422,8 @@ namespace GalneTix.Entities
             }
         }
         /// <summary>
-        /// Rule: if the key is not in the list, the loop runs to the end and the position equals
-        /// Count. GetCurrentKey would then index past the last element. Duplicate keys resolve to
-        /// the first match.
+        /// Rule: if the key is not in the list, the position goes back to the first key.
+        /// Duplicate keys resolve to the first match.
         /// </summary>
         public void SyncPosition(Guid gCompanyID)
         {
@@ -434,6 +433,7 @@ namespace GalneTix.Entities
                 if (gKey == gCompanyID) break;
                 ++miCurrentPosition;
             }
+            if (miCurrentPosition == this.Count) miCurrentPosition = 0;
         }
     }
 
@@ -451,6 +451,8 @@ namespace GalneTix.Entities
         public string sFullName()
         {
             StringBuilder sbFullName = new StringBuilder();
+            sbFullName.Append(sFirst);
+            sbFullName.Append(" ");
             sbFullName.Append(sMiddle);
             sbFullName.Append(" ");
             sbFullName.Append(sLast);

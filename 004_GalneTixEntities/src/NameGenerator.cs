@@ -2058,20 +2058,20 @@ namespace GalneTix.Entities
             // one call to the next.
             Random oRandom = new Random(iIteration);
             oName = new Name();
-            // Random.Next treats its upper bound as exclusive, so the value here is at least 1 and
-            // below Count, and the "- 1" below turns it into a zero-based index. Because indexes
-            // are positional, inserting, removing or reordering any entry in AddNames changes
-            // every name generated after that position for every seed. If a subclass leaves the
-            // list empty, Next(1, 0) throws ArgumentOutOfRangeException. With exactly one entry it
-            // returns 1, giving index 0.
-            int number = oRandom.Next(1, oNameList.Count);
+            // Random.Next treats its upper bound as exclusive, so the value here runs from 1 to
+            // Count, and the "- 1" below turns it into a zero-based index over the whole list.
+            // Because indexes are positional, inserting, removing or reordering any entry in
+            // AddNames changes every name generated after that position for every seed. If a
+            // subclass leaves the list empty, the lookup below throws ArgumentOutOfRangeException.
+            // With exactly one entry it returns 1, giving index 0.
+            int number = oRandom.Next(1, oNameList.Count + 1);
             // ToString returns the stored string itself, since the list holds only the strings
             // added in AddNames.
             oName.sFirstName = oNameList[number - 1].ToString();
             // The surname is the second draw from the same seeded Random, so it is fixed by the
             // seed just like the first name. It comes from the same list of given names, and it
             // can be the very same entry as the first name.
-            int numberLast = oRandom.Next(1, oNameList.Count);
+            int numberLast = oRandom.Next(1, oNameList.Count + 1);
             oName.sLastName = oNameList[numberLast - 1].ToString();
             // The counter advances only after both names are assigned, so if the lookup throws,
             // the same seed is used again on the next call. The increment is not atomic:

@@ -199,6 +199,8 @@ namespace GalneTix.Tests
             oKeys.SyncPosition(gB);
             oKeys.MovePrevious();
             Assert.Equal(gA, oKeys.GetCurrentKey());
+            oKeys.SyncPosition(Guid.NewGuid());
+            Assert.Equal(gA, oKeys.GetCurrentKey());
 
             GuidKeyList oEmpty = new GuidKeyList();
             oEmpty.MoveNext();
