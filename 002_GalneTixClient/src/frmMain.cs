@@ -150,6 +150,11 @@ namespace GalneTix.Client
             CrystalReportViewer oViewer = new CrystalReportViewer();
             Form frmReport = new Form();
 
+            if (oDS == null)
+            {
+                MessageBox.Show(this, "The report could not be run.", "GalneTix");
+                return;
+            }
             oDisplay.SetDataSource(oDS);
             oViewer.Dock = DockStyle.Fill;
             oViewer.ReportSource = oDisplay;

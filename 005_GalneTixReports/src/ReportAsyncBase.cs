@@ -42,15 +42,26 @@ namespace GalneTix.Reports
 
         /// <summary>
         /// Runs on the worker thread. The engine is connected and given the demo flag before
-        /// ActionToRun uses it. It is released before Finish, so handlers get only the DataSet.
+        /// ActionToRun uses it. It is released before Finish, so handlers get only the DataSet,
+        /// which is null when the report could not be run.
         /// </summary>
         protected void RunQuery()
         {
             oReportEngine = new ReportsEngine();
-            oReportEngine.Connect(sConnectionString);
-            oReportEngine.bIsDemoMode = bIsDemoMode;
-            ActionToRun();
-            oReportEngine.Disconnect();
+            try
+            {
+                oReportEngine.Connect(sConnectionString);
+                oReportEngine.bIsDemoMode = bIsDemoMode;
+                ActionToRun();
+            }
+            catch
+            {
+                oDataReturn = null;
+            }
+            finally
+            {
+                oReportEngine.Disconnect();
+            }
             oReportEngine = null;
             Finish(oDataReturn);
         }

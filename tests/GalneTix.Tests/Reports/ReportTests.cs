@@ -193,6 +193,21 @@ namespace GalneTix.Tests
         }
 
         [Fact]
+        public void AReportOnAFileThatIsGoneStillRaisesDoneWithNoData()
+        {
+            MiviLioAttendeeGroupAddressAsync oReport = new MiviLioAttendeeGroupAddressAsync();
+            DataSet oResult = new DataSet();
+            ManualResetEvent oDone = new ManualResetEvent(false);
+
+            oReport.sConnectionString = moFixture.sConnection.Replace("Conference.db", "Gone.db");
+            oReport.Done += (oDS, oSender) => { oResult = oDS; oDone.Set(); };
+            oReport.RunAction();
+
+            Assert.True(oDone.WaitOne(30000));
+            Assert.Null(oResult);
+        }
+
+        [Fact]
         public void GroupAddressListingListsEveryGroup()
         {
             Assert.Equal("Acme Acmeton,Bolt Boltton,Zeta Zetaton", Rows(Run(new MiviLioAttendeeGroupAddressAsync()), "Group", "Name,City"));
