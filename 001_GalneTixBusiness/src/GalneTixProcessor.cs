@@ -626,14 +626,14 @@ namespace GalneTix.Business
             WorkStationLock oLock = null;
             if (mflgDebug) LogStart(new StackFrame()); // start logging
             // Any exception from connecting or checking is swallowed, and the method returns null.
-            // When the exception comes before Disconnect, Disconnect is not called.
+            // The connection is closed either way.
             try
             {
                 moDbEngine.Connect(msConnectionString);
                 oLock = moDbEngine.LockCheck();
                 moDbEngine.Disconnect();
             }
-            catch { }
+            catch { moDbEngine.Disconnect(); }
             LogEnd(); // end logging
             return oLock;
         }
@@ -643,7 +643,7 @@ namespace GalneTix.Business
             bool flgRetVal;
             if (mflgDebug) LogStart(new StackFrame()); // start logging
             // Any failure while connecting or obtaining the lock is reported as false, the same
-            // result as a refused lock. Disconnect is skipped when an exception occurs.
+            // result as a refused lock. The connection is closed either way.
             try
             {
                 moDbEngine.Connect(msConnectionString);
@@ -652,6 +652,7 @@ namespace GalneTix.Business
             }
             catch
             {
+                moDbEngine.Disconnect();
                 flgRetVal = false;
             }
             LogEnd(); // end logging
@@ -741,11 +742,11 @@ namespace GalneTix.Business
             {
                 TimeSpan time;
                 DateTime end = DateTime.Now;
-                // Only the Seconds and Milliseconds components are printed, so minutes are
-                // dropped. A run of 65.2 seconds prints as "5s 200ms".
+                // Whole seconds in all, then the milliseconds: a run of 65.2 seconds prints as
+                // "65s 200ms".
                 time = (end - mdStart);
                 Trace.WriteLine(end.ToString("T") + " " + msFunctionName + " (" +
-                    time.Seconds + "s " + time.Milliseconds + "ms) ended");
+                    (int)time.TotalSeconds + "s " + time.Milliseconds + "ms) ended");
                 // Both fields are reset after each entry, so a later LogEnd without a LogStart
                 // prints an empty name.
                 msFunctionName = string.Empty;
