@@ -99,7 +99,7 @@ namespace GalneTix.Client
 
             try
             {
-                oClient.DownloadFile(sRemotePath + sFileName, sFileName);
+                oClient.DownloadFile(sRemotePath + sFileName, sExecutablePath + "\\" + sFileName);
 
                 // run install file;
 
@@ -160,7 +160,7 @@ namespace GalneTix.Client
                 foreach (string item in sUpdates)
                 {
                     string sCurrent = item;
-                    if (sCurrent.IndexOf("'") > -1) sCurrent = sCurrent.Substring(0, sCurrent.IndexOf("'")-1);
+                    if (sCurrent.IndexOf("'") > -1) sCurrent = sCurrent.Substring(0, sCurrent.IndexOf("'"));
 
                     if (sCurrent.Trim() != string.Empty)
                     {
@@ -187,7 +187,7 @@ namespace GalneTix.Client
                             bool blnExists = false;
                             bool flgDoCopy = false;
 
-                            string sTemp = sStartupPath + @"\" + DateTime.Now.TimeOfDay.TotalMilliseconds;
+                            string sTemp = sStartupPath + @"\" + Guid.NewGuid().ToString("N");
                             string sSource = sStartupPath + "\\" + aFiles[0].Trim();
                             if (!IsInsideFolder(sStartupPath, sSource)) continue;
                             bool flgExists = File.Exists(sSource);
@@ -293,6 +293,10 @@ namespace GalneTix.Client
             catch
             {
                 flgLoaded = false;
+            }
+            finally
+            {
+                if (oStream != null) oStream.Close();
             }
 
             if (flgLoaded)

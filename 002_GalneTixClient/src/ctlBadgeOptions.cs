@@ -28,6 +28,7 @@ namespace GalneTix.Client
             {
                 moNameBadgeList = value;
 
+                this.comboBoxEx1.Items.Clear();
                 foreach (ReportDefinition oDef in moNameBadgeList)
                 {
                     this.comboBoxEx1.Items.Add(oDef);

@@ -130,6 +130,12 @@ namespace GalneTix.Tests
             Assert.Equal(string.Empty, sErrorText);
             Assert.False(oUtils.IsUpdateAvailable("1.3.0.0", sUpdatePath, ref sUpdateVersion, ref sErrorText));
             Assert.NotEqual(string.Empty, sErrorText);
+
+            // The setup is saved in the program folder, where it is looked for and started.
+            string sProgram = Directory.CreateDirectory(Path.Combine(sRoot, "Program")).FullName;
+            File.WriteAllText(Path.Combine(sFolder, "GalneTixSetup.exe"), "setup");
+            oUtils.DownloadUpdate("1.2.3.0", "GalneTixSetup.exe", sProgram, sUpdatePath);
+            Assert.True(File.Exists(Path.Combine(sProgram, "GalneTixSetup.exe")));
         }
     }
 }
