@@ -63,6 +63,8 @@ namespace GalneTix.Tests
             string sHistory = ConferenceFile.SqlRun(sFile, "SELECT HistoryDesc FROM HISTORY;");
             Assert.Contains("Rate Value:100 to 120", sHistory);
             Assert.Contains("Max:80 to 90", sHistory);
+            // Deleting the Tour compares it with the Tour it was, so it is not written as made again.
+            Assert.Equal("1", ConferenceFile.SqlRun(sFile, "SELECT count(*) FROM HISTORY WHERE HistoryDesc LIKE '%Description:Tour%';"));
         }
     }
 }
