@@ -320,8 +320,6 @@ namespace GalneTix.Client
                 Debug.WriteLine("Wrote file " + sConfigFile);
                 oxDoc.Save(sConfigFile);
                 oxDoc = null;
-
-                oStream.Close();
             }
         }
         #endregion

@@ -146,15 +146,16 @@ namespace GalneTix.Client
 
         private void ReportShow(DataSet oDS, ReportAsyncBase oSender)
         {
-            CrystalDecisions.CrystalReports.Engine.ReportDocument oDisplay = (CrystalDecisions.CrystalReports.Engine.ReportDocument)Activator.CreateInstance(oSender.oDisplayReport);
-            CrystalReportViewer oViewer = new CrystalReportViewer();
-            Form frmReport = new Form();
-
             if (oDS == null)
             {
                 MessageBox.Show(this, "The report could not be run.", "GalneTix");
                 return;
             }
+
+            CrystalDecisions.CrystalReports.Engine.ReportDocument oDisplay = (CrystalDecisions.CrystalReports.Engine.ReportDocument)Activator.CreateInstance(oSender.oDisplayReport);
+            CrystalReportViewer oViewer = new CrystalReportViewer();
+            Form frmReport = new Form();
+
             oDisplay.SetDataSource(oDS);
             oViewer.Dock = DockStyle.Fill;
             oViewer.ReportSource = oDisplay;

@@ -91,14 +91,14 @@ namespace GalneTix.Tests
 
         /// <summary>
         /// Runs the report as the program does, waits for Done (raised on the worker thread) and
-        /// hands the DataSet to the report's display class.
+        /// hands the DataSet to the report's display class. The fixture's file unless another is given.
         /// </summary>
-        private DataSet Run(ReportAsyncBase oReport, bool flgDemo = true)
+        private DataSet Run(ReportAsyncBase oReport, bool flgDemo = true, string sConnection = null)
         {
             DataSet oResult = null;
             ManualResetEvent oDone = new ManualResetEvent(false);
 
-            oReport.sConnectionString = moFixture.sConnection;
+            oReport.sConnectionString = sConnection ?? moFixture.sConnection;
             oReport.bIsDemoMode = flgDemo;
             oReport.Done += (oDS, oSender) => { oResult = oDS; oDone.Set(); };
             oReport.RunAction();
@@ -195,16 +195,9 @@ namespace GalneTix.Tests
         [Fact]
         public void AReportOnAFileThatIsGoneStillRaisesDoneWithNoData()
         {
-            MiviLioAttendeeGroupAddressAsync oReport = new MiviLioAttendeeGroupAddressAsync();
-            DataSet oResult = new DataSet();
-            ManualResetEvent oDone = new ManualResetEvent(false);
+            string sGone = moFixture.sConnection.Replace("Conference.db", "Gone.db");
 
-            oReport.sConnectionString = moFixture.sConnection.Replace("Conference.db", "Gone.db");
-            oReport.Done += (oDS, oSender) => { oResult = oDS; oDone.Set(); };
-            oReport.RunAction();
-
-            Assert.True(oDone.WaitOne(30000));
-            Assert.Null(oResult);
+            Assert.Null(Run(new MiviLioAttendeeGroupAddressAsync(), true, sGone));
         }
 
         [Fact]
