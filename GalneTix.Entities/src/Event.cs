@@ -152,8 +152,7 @@ namespace GalneTix.Entities
 	{
 		public int Compare(Event x, Event y)
 		{
-			// Integers widen to decimal without loss, so this cast never overflows.
-			return decimal.Compare((decimal)y.iMax, (decimal)x.iMax);
+			return decimal.Compare(y.iMax, x.iMax);
 		}
 	}
 
@@ -161,7 +160,7 @@ namespace GalneTix.Entities
 	{
 		public int Compare(Event x, Event y)
 		{
-			return decimal.Compare((decimal)x.iMax, (decimal)y.iMax);
+			return decimal.Compare(x.iMax, y.iMax);
 		}
 	}
 
@@ -169,7 +168,7 @@ namespace GalneTix.Entities
 	{
 		public int Compare(Event x, Event y)
 		{
-			return decimal.Compare((decimal)y.iEnrolled, (decimal)x.iEnrolled);
+			return decimal.Compare(y.iEnrolled, x.iEnrolled);
 		}
 	}
 
@@ -177,7 +176,7 @@ namespace GalneTix.Entities
 	{
 		public int Compare(Event x, Event y)
 		{
-			return decimal.Compare((decimal)x.iEnrolled, (decimal)y.iEnrolled);
+			return decimal.Compare(x.iEnrolled, y.iEnrolled);
 		}
 
 	}

@@ -730,8 +730,7 @@ namespace GalneTix.Entities
             get { return msPhoneNumber; }
             set 
             {
-                string myNum = StripValues(value);
-                msPhoneNumber = myNum;
+                msPhoneNumber = StripValues(value);
             } 
         }
         #endregion
@@ -1048,9 +1047,8 @@ namespace GalneTix.Entities
     {
         public int Compare(Category x, Category y)
         {
-            // Widening the int to Decimal cannot fail. y is compared before x, so the largest
-            // enrollment comes first.
-            return Decimal.Compare((Decimal)y.iEnrolled, (Decimal)x.iEnrolled);
+            // y is compared before x, so the largest enrollment comes first.
+            return Decimal.Compare(y.iEnrolled, x.iEnrolled);
         }
     }
 
@@ -1058,7 +1056,7 @@ namespace GalneTix.Entities
     {
         public int Compare(Category x, Category y)
         {
-            return Decimal.Compare((Decimal)x.iEnrolled, (Decimal)y.iEnrolled);
+            return Decimal.Compare(x.iEnrolled, y.iEnrolled);
         }
     }
 

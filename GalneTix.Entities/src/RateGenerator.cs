@@ -31,7 +31,7 @@ namespace GalneTix.Entities
             // rate can be drawn. An empty list makes the index throw.
             i = r.Next(1, oRates.Count + 1);
 
-            oReturn = (Category)oRates[i - 1];
+            oReturn = oRates[i - 1];
             iIteration++;
             return oReturn;
         }
