@@ -23,7 +23,7 @@ namespace GalneTix.Tests
             string sPath = Path.Combine(Path.GetTempPath(), "GalneTix" + Guid.NewGuid().ToString("N"), "Conference.db");
             Directory.CreateDirectory(Path.GetDirectoryName(sPath));
 
-            SqlRun(sPath, File.ReadAllText(Path.Combine(sDir, "003_GalneTixData", "GalneTix.sql")));
+            SqlRun(sPath, File.ReadAllText(Path.Combine(sDir, "GalneTix.Data", "GalneTix.sql")));
             return sPath;
         }
 
