@@ -157,7 +157,6 @@ namespace GalneTix.Data
         public static int InsertSQL(OleDbCommand oDbCommand, OleDbConnection oDBConnection, StringBuilder oSBSQL, List<OleDbParameter> oParameters)
         {
             int iReturnVal;
-            string sId = string.Empty;
 
             // add in any parameters passed in to the collection
             oDbCommand.Parameters.Clear();
@@ -224,7 +223,6 @@ namespace GalneTix.Data
         public static int ExecuteSQL(OleDbCommand oDbCommand, OleDbConnection oDBConnection, StringBuilder oSBSQL, List<OleDbParameter> oParameters)
         {
             int iReturnVal = -1;
-            String sId = String.Empty;            
 
             // Parameters are only cleared when a list is passed. With null, whatever parameters
             // the command already holds stay in place and go to the query.
@@ -300,7 +298,6 @@ namespace GalneTix.Data
         public static int ExecuteSQL(OleDbCommand oDbCommand, OleDbConnection oDBConnection, StringBuilder oSBSQL, List<OleDbParameter> oParameters, OleDbTransaction oTransaction)
         {
             int iReturnVal = -1;
-            String sId = String.Empty;                        
 
             // As in the other overload, a null list leaves the command's existing parameters
             // untouched.

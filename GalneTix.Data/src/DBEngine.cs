@@ -291,7 +291,6 @@ namespace GalneTix.Data
         {
             StringBuilder sSQL;
             List<OleDbParameter> oParms;
-            int iSuccess;
             DateTime dtTime = DateTime.MinValue;
          
             if (mflgDebug) DBDataHelper.LogStart(new StackFrame(), ref dtTime);
@@ -310,7 +309,7 @@ namespace GalneTix.Data
             oParms.Add(DBDataHelper.CreateParm("@MODUSER", gModUserID));
             oParms.Add(DBDataHelper.CreateParm("@PERSONID", gPersonID));
 
-            iSuccess = DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
+            DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
 
             sSQL = new StringBuilder();
             sSQL.Append(" update PERSON set");
@@ -324,7 +323,7 @@ namespace GalneTix.Data
             oParms.Add(DBDataHelper.CreateParm("@MODUSER", gModUserID));
             oParms.Add(DBDataHelper.CreateParm("@PERSONID", gPersonID));
 
-            iSuccess = DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
+            DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
 
             if (mflgDebug) DBDataHelper.LogEnd(new StackFrame(), ref dtTime);
         }
@@ -538,7 +537,6 @@ namespace GalneTix.Data
         {
             StringBuilder sSQL;
             List<OleDbParameter> oParms = null;
-            int iRowsAffected;
             DateTime dtTime = DateTime.MinValue;
 
             if (mflgDebug) DBDataHelper.LogStart(new StackFrame(), ref dtTime);
@@ -557,7 +555,7 @@ namespace GalneTix.Data
             oParms.Add(DBDataHelper.CreateParm("@MODUSER", gModUserID));
             oParms.Add(DBDataHelper.CreateParm("@PAYMENTID", gPaymentID));
 
-            iRowsAffected = DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
+            DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
 
             if (mflgDebug) DBDataHelper.LogEnd(new StackFrame(), ref dtTime);
         }
@@ -1326,7 +1324,6 @@ namespace GalneTix.Data
             Category clRate;
             DateTime dtTime = DateTime.MinValue;
             Hashtable oTable;
-            Guid gKey;
 
             if (mflgDebug) DBDataHelper.LogStart(new StackFrame(), ref dtTime);
 
@@ -1531,7 +1528,6 @@ namespace GalneTix.Data
         {
             StringBuilder sSQL = new StringBuilder();
             List<OleDbParameter> oParms = new List<OleDbParameter>();
-            int iRowsAffected;
             bool flgInsertNew = false;
             OleDbDataReader oDr;
             EventList oAdded = null;
@@ -1551,8 +1547,7 @@ namespace GalneTix.Data
 
             oDr = DBDataHelper.OpenDR(moCommand, moDB, sSQL, oParms);
             oDr.Read();
-            iRowsAffected = (int)oDr[0];
-            if (iRowsAffected == 0)
+            if ((int)oDr[0] == 0)
             {
                 flgInsertNew = true;
             }
@@ -1577,7 +1572,7 @@ namespace GalneTix.Data
                     oParms.Add(DBDataHelper.CreateParm("@MODDATE", DateTime.Now));
                     oParms.Add(DBDataHelper.CreateParm("@MODUSER", gModUserID));
 
-                    iRowsAffected = DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
+                    DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
                 }
             }
             else
@@ -1643,7 +1638,7 @@ namespace GalneTix.Data
                             oParms.Add(DBDataHelper.CreateParm("@EVENTID", oEvent.gEventID));
                             oParms.Add(DBDataHelper.CreateParm("@PERSONID", oRegEvents.oPerson.gPersonID));
 
-                            iRowsAffected = DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
+                            DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
 
                             Trace.WriteLine("Undeleting event " + oEvent.sDescription + " from db");
                             oAdded.RemoveAt(i - 1);
@@ -1691,7 +1686,7 @@ namespace GalneTix.Data
                         oParms.Add(DBDataHelper.CreateParm("@MODDATE", DateTime.Now));
                         oParms.Add(DBDataHelper.CreateParm("@MODUSER", gModUserID));
 
-                        iRowsAffected = DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
+                        DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
                     }
                 }
 
@@ -1715,7 +1710,7 @@ namespace GalneTix.Data
                         oParms.Add(DBDataHelper.CreateParm("@EVENTID", oEvent.gEventID));
                         oParms.Add(DBDataHelper.CreateParm("@PERSONID", oRegEvents.oPerson.gPersonID));
 
-                        iRowsAffected = DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
+                        DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
 
                     }
                 }
@@ -1736,7 +1731,6 @@ namespace GalneTix.Data
         {
             StringBuilder sSQL;
             List<OleDbParameter> oParms = null;
-            int iRowsAffected = 0;
             DateTime dtTime = DateTime.MinValue;
 
             if (mflgDebug) DBDataHelper.LogStart(new StackFrame(), ref dtTime);
@@ -1752,7 +1746,7 @@ namespace GalneTix.Data
             oParms.Add(DBDataHelper.CreateParm("@MODUSER", gModUserID));
             oParms.Add(DBDataHelper.CreateParm("@PERSONID", oRegEvents.oPerson.gPersonID));
 
-            iRowsAffected = DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
+            DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
 
             if (mflgDebug) DBDataHelper.LogEnd(new StackFrame(), ref dtTime);
 
@@ -2497,7 +2491,6 @@ namespace GalneTix.Data
             List<OleDbParameter> oParms = null;
             OleDbTransaction oTran;
             bool flgSuccess = false;
-            int iSuccess;
             DateTime dtTime = DateTime.MinValue;
  
             if (mflgDebug) DBDataHelper.LogStart(new StackFrame(), ref dtTime);
@@ -2536,7 +2529,7 @@ namespace GalneTix.Data
                 oParms.Add(DBDataHelper.CreateParm("@MODDATE", DateTime.Now));
                 oParms.Add(DBDataHelper.CreateParm("@MODUSER", gModUserID));
 
-                iSuccess = DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms, oTran);
+                DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms, oTran);
 
                 sSQL = new StringBuilder();
                 sSQL.Append(" update PERSON set");
@@ -2769,7 +2762,6 @@ namespace GalneTix.Data
             Conference oOldConference = null;
             List<History> oHistoryItems = new List<History>();
             History oTempItem = null;
-            bool flgSuccess = true;
 
             if (mflgDebug) DBDataHelper.LogStart(new StackFrame(), ref dtTime);
 
@@ -3388,11 +3380,9 @@ namespace GalneTix.Data
         public bool LockObtain(string sWorkstationID)
         {
             StringBuilder oSQL;
-            OleDbDataReader oDr;
             bool flgSuccess = false;
             DateTime dtTime = DateTime.MinValue;
             List<OleDbParameter> oParms = null;
-            int iRowsAffected = 0;
             DateTime dtMinutes = DateTime.MinValue;
             WorkStationLock oLock = null;
 
@@ -3413,7 +3403,7 @@ namespace GalneTix.Data
                     oParms = new List<OleDbParameter>();
                     oParms.Add(DBDataHelper.CreateParm("@LockRelease", dtMinutes));
 
-                    iRowsAffected = DBDataHelper.ExecuteSQL(moCommand, moDB, oSQL, oParms);
+                    DBDataHelper.ExecuteSQL(moCommand, moDB, oSQL, oParms);
                 }
 
                 //You don't own it, but the old lock is not valid 
@@ -3427,7 +3417,7 @@ namespace GalneTix.Data
                     oParms.Add(DBDataHelper.CreateParm("@LockRelease", dtMinutes));
                     oParms.Add(DBDataHelper.CreateParm("@LockWorkstation", sWorkstationID));
 
-                    iRowsAffected = DBDataHelper.ExecuteSQL(moCommand, moDB, oSQL, oParms);
+                    DBDataHelper.ExecuteSQL(moCommand, moDB, oSQL, oParms);
                 }
             }
 
@@ -3442,7 +3432,7 @@ namespace GalneTix.Data
                 oParms.Add(DBDataHelper.CreateParm("@LockRelease", dtMinutes));
                 oParms.Add(DBDataHelper.CreateParm("@LockWorkstation", sWorkstationID));
 
-                iRowsAffected = DBDataHelper.ExecuteSQL(moCommand, moDB, oSQL, oParms);
+                DBDataHelper.ExecuteSQL(moCommand, moDB, oSQL, oParms);
             }
 
             if (mflgDebug) DBDataHelper.LogEnd(new StackFrame(), ref dtTime);
@@ -3527,7 +3517,6 @@ namespace GalneTix.Data
         {
             StringBuilder sSQL = new StringBuilder();
             List<OleDbParameter> oParms = new List<OleDbParameter>();
-            int iRecordsEffected;
             string sHash = string.Empty;
             DateTime dtTime = DateTime.MinValue;
 
@@ -3581,7 +3570,7 @@ namespace GalneTix.Data
                 oParms.Add(DBDataHelper.CreateParm("@CREATEUSER", gModUserID));
             }
 
-            iRecordsEffected = DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
+            DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
 
             if (mflgDebug) DBDataHelper.LogEnd(new StackFrame(), ref dtTime);
 
@@ -3598,7 +3587,6 @@ namespace GalneTix.Data
         {
             StringBuilder sSQL = new StringBuilder();
             List<OleDbParameter> oParms = new List<OleDbParameter>();
-            int iRecordsEffected;
             DateTime dtTime = DateTime.MinValue;
 
             if (mflgDebug) DBDataHelper.LogStart(new StackFrame(), ref dtTime);
@@ -3614,7 +3602,7 @@ namespace GalneTix.Data
             oParms.Add(DBDataHelper.CreateParm("@MODUSER", gModUserID));
             oParms.Add(DBDataHelper.CreateParm("@USERID", oUser.gUserID));
 
-            iRecordsEffected = DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
+            DBDataHelper.ExecuteSQL(moCommand, moDB, sSQL, oParms);
 
             if (mflgDebug) DBDataHelper.LogEnd(new StackFrame(), ref dtTime);
 
