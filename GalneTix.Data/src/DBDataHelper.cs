@@ -103,7 +103,7 @@ namespace GalneTix.Data
         {
             dStart = DateTime.Now;
             // The trace label is the reflected type name and method name joined by a backslash,
-            // for example "SessionDB\GetSessions".
+            // for example "DBEngine\UserGet".
             String sClass = oStackFrame.GetMethod().ReflectedType.Name + "\\" + oStackFrame.GetMethod().Name;
             // The "T" format is the long time pattern of the current culture, so the printed time
             // looks different from machine to machine.

@@ -1037,15 +1037,14 @@ namespace GalneTix.Data
             AttendeeList clList;
             Attendee clAttendee = null;
             DateTime dtTime = DateTime.MinValue;
-            Hashtable oAttendeeList;
-            Guid gKey;
+            Hashtable oAttendeeKeys;
 
             if (mflgDebug) DBDataHelper.LogStart(new StackFrame(), ref dtTime);
 
-            oAttendeeList = new Hashtable();
+            oAttendeeKeys = new Hashtable();
             foreach (Guid gTemp in oAttendeeKeyList)
             {
-                oAttendeeList.Add(gTemp, gTemp);
+                oAttendeeKeys.Add(gTemp, gTemp);
             }
 
             sSQL.Append("SELECT ");
@@ -1080,8 +1079,7 @@ namespace GalneTix.Data
                 clAttendee.oAddress.sCity = oDr["CITY"].ToString();
                 clAttendee.oAddress.sState = oDr["STATE"].ToString();
                 clAttendee.oAddress.sZipcode = oDr["POSTALCD"].ToString();
-                gKey = clAttendee.gPersonID;
-                if (oAttendeeList.Contains(gKey))
+                if (oAttendeeKeys.Contains(clAttendee.gPersonID))
                     clList.Add(clAttendee);
             }
 
@@ -2084,9 +2082,6 @@ namespace GalneTix.Data
             Hashtable oEventRates;
             Hashtable oPersonRates;
             Hashtable oPayments;
-            decimal dTemp;
-            decimal dTemp2;
-            decimal dTemp3;
             DateTime dtTime = DateTime.MinValue;
 
             if (mflgDebug) DBDataHelper.LogStart(new StackFrame(), ref dtTime);
@@ -2099,18 +2094,15 @@ namespace GalneTix.Data
             {
                 if (oPersonRates.ContainsKey(oGroup.gGroupID))
                 {
-                    dTemp = (decimal)oPersonRates[oGroup.gGroupID];
-                    oGroup.oFinancials.dParticipantFee = dTemp;
+                    oGroup.oFinancials.dParticipantFee = (decimal)oPersonRates[oGroup.gGroupID];
                 }
                 if (oEventRates.ContainsKey(oGroup.gGroupID))
                 {
-                    dTemp2 = (decimal)oEventRates[oGroup.gGroupID];
-                    oGroup.oFinancials.dEventFee = dTemp2;
+                    oGroup.oFinancials.dEventFee = (decimal)oEventRates[oGroup.gGroupID];
                 }
                 if (oPayments.ContainsKey(oGroup.gGroupID))
                 {
-                    dTemp3 = (decimal)oPayments[oGroup.gGroupID];
-                    oGroup.oFinancials.dPaid = dTemp3;
+                    oGroup.oFinancials.dPaid = (decimal)oPayments[oGroup.gGroupID];
                 }
             }
 
@@ -2175,7 +2167,7 @@ namespace GalneTix.Data
         {
             StringBuilder sSQL = new StringBuilder();
             OleDbDataReader oDr;
-            Hashtable clRateList = new Hashtable();
+            Hashtable clPaymentTotals = new Hashtable();
             Guid gKey;
             decimal dValue;
             DateTime dtTime = DateTime.MinValue;
@@ -2189,13 +2181,13 @@ namespace GalneTix.Data
             {
                 gKey = new Guid(oDr[0].ToString());
                 dValue = decimal.Parse(oDr[1].ToString());
-                clRateList.Add(gKey, dValue);
+                clPaymentTotals.Add(gKey, dValue);
             }
             DBDataHelper.CloseDR(moCommand, oDr);
 
             if (mflgDebug) DBDataHelper.LogEnd(new StackFrame(), ref dtTime);
 
-            return clRateList;
+            return clPaymentTotals;
         }
 
         /// <summary>
@@ -3383,12 +3375,12 @@ namespace GalneTix.Data
             bool flgSuccess = false;
             DateTime dtTime = DateTime.MinValue;
             List<OleDbParameter> oParms = null;
-            DateTime dtMinutes = DateTime.MinValue;
+            DateTime dtLockRelease = DateTime.MinValue;
             WorkStationLock oLock = null;
 
             if (mflgDebug) DBDataHelper.LogStart(new StackFrame(), ref dtTime);
 
-            dtMinutes = DateTime.Now.AddMinutes(30);
+            dtLockRelease = DateTime.Now.AddMinutes(30);
             oLock = LockCheck();
 
             if (oLock != null)
@@ -3401,7 +3393,7 @@ namespace GalneTix.Data
                     oSQL = new StringBuilder();
                     oSQL.Append("UPDATE LockInfo Set LockRelease=@LockRelease");
                     oParms = new List<OleDbParameter>();
-                    oParms.Add(DBDataHelper.CreateParm("@LockRelease", dtMinutes));
+                    oParms.Add(DBDataHelper.CreateParm("@LockRelease", dtLockRelease));
 
                     DBDataHelper.ExecuteSQL(moCommand, moDB, oSQL, oParms);
                 }
@@ -3414,7 +3406,7 @@ namespace GalneTix.Data
                     oSQL = new StringBuilder();
                     oSQL.Append("UPDATE LockInfo Set LockRelease=@LockRelease, LockWorkstation=@LockWorkstation");
                     oParms = new List<OleDbParameter>();
-                    oParms.Add(DBDataHelper.CreateParm("@LockRelease", dtMinutes));
+                    oParms.Add(DBDataHelper.CreateParm("@LockRelease", dtLockRelease));
                     oParms.Add(DBDataHelper.CreateParm("@LockWorkstation", sWorkstationID));
 
                     DBDataHelper.ExecuteSQL(moCommand, moDB, oSQL, oParms);
@@ -3429,7 +3421,7 @@ namespace GalneTix.Data
                 oSQL = new StringBuilder();
                 oSQL.Append("Insert Into LockInfo (LockRelease, LockWorkstation) Values (@LockRelease, @LockWorkstation)");
                 oParms = new List<OleDbParameter>();
-                oParms.Add(DBDataHelper.CreateParm("@LockRelease", dtMinutes));
+                oParms.Add(DBDataHelper.CreateParm("@LockRelease", dtLockRelease));
                 oParms.Add(DBDataHelper.CreateParm("@LockWorkstation", sWorkstationID));
 
                 DBDataHelper.ExecuteSQL(moCommand, moDB, oSQL, oParms);
