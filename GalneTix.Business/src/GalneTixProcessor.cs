@@ -668,10 +668,7 @@ namespace GalneTix.Business
         /// </summary>
         public string ExportData(Group oGroup)
         {
-            string ret = string.Empty;
-
-            ret = SerializeObject(oGroup);
-            return ret;
+            return SerializeObject(oGroup);
         }
 
         #region Serialization
@@ -686,9 +683,7 @@ namespace GalneTix.Business
         private string SerializeObject(object oObj)
         {
             string ret = string.Empty;
-            StringBuilder sb = new StringBuilder();
             Byte[] byteArray;
-            string sAssemblyName = string.Empty;
             // A null object produces an empty string rather than an exception.
             if (oObj != null)
             {
