@@ -1,3 +1,5 @@
+using static GalneTix.Entities.Constants;
+
 namespace GalneTix.Reports
 {
     /// <summary>
@@ -8,8 +10,7 @@ namespace GalneTix.Reports
     {
         public MiviLioBadge5384Async()
         {
-            // Fully qualified because this file has no using for the Constants namespace.
-            eReportType = GalneTix.Entities.Constants.ReportType.NameBadge;
+            eReportType = ReportType.NameBadge;
             sKey = "AV5384";
             sDescription = "Name Badge (Avery 5384)";
             sTitle = sDescription;
