@@ -152,8 +152,8 @@ namespace GalneTix.Client
                 string[] sUpdates;
 
                 sVersion = oClient.DownloadString(sRemotePath + sUpdateText);
-                sVersion = sVersion.Replace(Convert.ToChar(0x0a).ToString(), "");
-                sUpdates = sVersion.Split(Convert.ToChar(0x0D));
+                sVersion = sVersion.Replace("\n", "");
+                sUpdates = sVersion.Split('\r');
 
                 sVersion = "";
 
@@ -164,13 +164,13 @@ namespace GalneTix.Client
 
                     if (sCurrent.Trim() != string.Empty)
                     {
-                        if (sVersion != string.Empty) sVersion = sVersion + Convert.ToChar(0x0D);
+                        if (sVersion != string.Empty) sVersion = sVersion + '\r';
                         sVersion += sCurrent.Trim();
                     }
                 }
 
 
-                sUpdates = sVersion.Split(Convert.ToChar(0x0D));
+                sUpdates = sVersion.Split('\r');
 
                 string[] aKeys = sUpdates[0].Split(@";".ToCharArray());
 
@@ -219,7 +219,7 @@ namespace GalneTix.Client
 
                             Debug.WriteLine(sTemp);
 
-                            if (flgDoCopy) oClient.DownloadFile(sRemotePath + aFiles[0].ToString(), sTemp);
+                            if (flgDoCopy) oClient.DownloadFile(sRemotePath + aFiles[0], sTemp);
                             if (blnExists) File.Move(sSource, sTemp + sExtension);
                             if (flgDoCopy) File.Move(sTemp, sSource);
                         }
